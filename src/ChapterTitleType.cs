@@ -1,0 +1,7 @@
+/// <summary>
+/// Selects how InitChapterTitle shows a title: a sprite or two text lines.
+/// </summary>
+public enum ChapterTitleType {
+	DrawingTitle,
+	TextTitle
+}
