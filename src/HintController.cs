@@ -67,7 +67,7 @@ public class HintController : MonoBehaviour {
             //Instantiate the Prefab
             Transform hintPrefab;
             int hintType = 0;
-            if (data.tutorialType == TutorialType.Normal)
+            if (data.tutorialType == TutorialType.Tutorial)
             {
                 hintPrefab = tutorialPrefab[0];
             }
@@ -188,9 +188,9 @@ public class HintController : MonoBehaviour {
             {
                 simple.OKPressed();
             }
-            if (simple)
+            if (titled)
             {
-                simple.OKPressed();
+                titled.OKPressed();
             }
         }
         hasDisplayedTutorial = false;

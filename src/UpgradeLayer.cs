@@ -2,7 +2,7 @@
  * Drives one map layer whose look changes when its upgrade is bought. Start hides the particle,
  * every "Prop"-tagged child and every SmallsAnimControl object. Upgrade applies the bought state
  * instantly for saved progress, while TriggerUpdate applies it for a live purchase with blink
- * animations, a particle burst and delayed sound. With upgradeType BEHIND the sprite appears on
+ * animations, a particle burst and delayed sound. With upgradeType Showing the sprite appears on
  * upgrade; with any other type it is hidden.
  */
 using UnityEngine;
@@ -65,7 +65,7 @@ public class UpgradeLayer : MonoBehaviour {
 			peopleList [i].SetActive (false);
 		}
 
-		if (upgradeType == UpgradeType.BEHIND) {
+		if (upgradeType == UpgradeType.Showing) {
 			selfImage.enabled = false;
 		} else {
 			selfImage.enabled = true;
@@ -81,7 +81,7 @@ public class UpgradeLayer : MonoBehaviour {
 		if (!this.selfImage) {
 			this.selfImage = this.GetComponent<SpriteRenderer> ();
 		}
-		if (upgradeType == UpgradeType.BEHIND) {
+		if (upgradeType == UpgradeType.Showing) {
 			selfImage.enabled = true;
 		} else {
 			selfImage.enabled = false;
@@ -133,7 +133,7 @@ public class UpgradeLayer : MonoBehaviour {
 		// clip both exist.
 		Invoke ("PlayUpgradeAudio", 2f);
 
-		if (upgradeType == UpgradeType.BEHIND) {
+		if (upgradeType == UpgradeType.Showing) {
 			Animation upgradeAnim = this.GetComponent<Animation> ();
 			upgradeAnim.Play ("UpgradeBlink", PlayMode.StopAll);
 		}
