@@ -66,6 +66,8 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { keysNext.Add(key); }
 
+        public static GameObject[] Roots() { return roots.ToArray(); }
+
         public static void Run(float seconds)
         {
             for (float t = 0; t < seconds - 0.0001f; t += 1f / 60f)
