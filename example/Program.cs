@@ -9,6 +9,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -62,23 +63,27 @@ public static class Commands
     {
         if (line == string.Empty || line.StartsWith("#"))
             return;
-        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        // Words split on spaces; "a b" is one word, "" an empty one.
+        string[] w = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
         string rest = w.Length > 2 ? line.Substring(line.IndexOf(w[1], w[0].Length) + w[1].Length).Trim() : string.Empty;
         switch (w[0])
         {
             case "scene" when w.Length == 2:
+                if (!Host.scenes.ContainsKey(w[1]))
+                    throw new Exception("no scene " + w[1]);
                 UnityEngine.SceneManagement.SceneManager.LoadScene(w[1]);
+                Host.Frame();
                 Host.Frame();
                 break;
             case "call" when w.Length >= 3 && w[2].Contains('.'):
-                Component c = Comp(Find(w[1]), w[2].Substring(0, w[2].LastIndexOf('.')));
+                Component c = Comp(w[1], w[2].Substring(0, w[2].LastIndexOf('.')));
                 MethodResult(c, w[2].Substring(w[2].LastIndexOf('.') + 1), w.Skip(3).ToArray());
                 break;
             case "key" when w.Length == 2:
                 Host.PressKey(Enum.Parse<KeyCode>(w[1], true));
                 break;
             case "type" when w.Length >= 3:
-                InputField field = Find(w[1]).GetComponent<InputField>() ?? throw new Exception("no InputField on " + w[1]);
+                InputField field = (InputField)Comp(w[1], "InputField");
                 foreach (char ch in rest)
                 {
                     string text = field.text ?? string.Empty;
@@ -95,11 +100,15 @@ public static class Commands
                 Host.Run(float.Parse(w[1], Inv));
                 break;
             case "show":
-                foreach (GameObject go in w.Length > 1 ? new[] { Find(w[1]) } : Roots())
+                foreach (GameObject go in w.Length > 1 ? new[] { Find(w[1]) } : Host.Roots())
                     Show(go.transform, string.Empty);
+                if (w.Length == 1 && GUI.labels.Count > 0)
+                    Console.WriteLine("GUI labels: " + string.Join(" | ", GUI.labels));
                 break;
             case "inspect" when w.Length == 3:
-                Inspect(Comp(Find(w[1]), w[2]));
+                Inspect(Comp(w[1], w[2]));
+                break;
+            case "quit":
                 break;
             default:
                 Console.WriteLine("unknown command: " + line);
@@ -107,39 +116,26 @@ public static class Commands
         }
     }
 
-    // GameObject.Find, else a path (or name) below any root, inactive objects too.
     static GameObject Find(string path)
+    {
+        return Found(path).FirstOrDefault() ?? throw new Exception("no object " + path);
+    }
+
+    // GameObject.Find, then the path from a root or below any object, inactive ones too.
+    static IEnumerable<GameObject> Found(string path)
     {
         GameObject go = GameObject.Find(path);
         if (go != null)
-            return go;
-        foreach (GameObject root in Roots())
+            yield return go;
+        foreach (GameObject root in Host.Roots())
         {
-            if (root.name == path)
-                return root;
-            Transform t = path.StartsWith(root.name + "/") ? root.transform.Find(path.Substring(root.name.Length + 1)) : null;
-            t = t ?? root.transform.Find(path) ?? Deep(root.transform, path);
+            Transform t = root.name == path ? root.transform : path.StartsWith(root.name + "/") ? root.transform.Find(path.Substring(root.name.Length + 1)) : null;
             if (t != null)
-                return t.gameObject;
+                yield return t.gameObject;
+            foreach (Transform d in root.transform.GetComponentsInChildren<Transform>(true))
+                if ((t = d.Find(path)) != null)
+                    yield return t.gameObject;
         }
-        throw new Exception("no object " + path);
-    }
-
-    static Transform Deep(Transform t, string name)
-    {
-        for (int i = 0; i < t.childCount; i++)
-        {
-            Transform c = t.GetChild(i);
-            Transform found = c.name == name ? c : Deep(c, name);
-            if (found != null)
-                return found;
-        }
-        return null;
-    }
-
-    static IEnumerable<GameObject> Roots()
-    {
-        return Host.Roots();
     }
 
     static IEnumerable<Component> Comps(GameObject go)
@@ -147,9 +143,10 @@ public static class Commands
         return go.GetComponents<Component>();
     }
 
-    static Component Comp(GameObject go, string type)
+    // The named component on the first object at that path that has one.
+    static Component Comp(string path, string type)
     {
-        return Comps(go).FirstOrDefault(c => c.GetType().Name == type) ?? throw new Exception("no " + type + " on " + go.name);
+        return Found(path).SelectMany(Comps).FirstOrDefault(c => c.GetType().Name == type) ?? throw new Exception("no " + type + " at " + path);
     }
 
     static void MethodResult(Component c, string name, string[] args)
@@ -177,13 +174,13 @@ public static class Commands
                 Console.WriteLine("= " + Fmt(result));
             return;
         }
-        throw new Exception("no method " + c.GetType().Name + "." + name + " taking " + args.Length + " argument(s)");
+        throw new Exception("no method " + c.GetType().Name + "." + name + " for " + args.Length + " argument(s) like those");
     }
 
     static object Convert(string s, Type t)
     {
         if (t == typeof(string))
-            return s == "\"\"" ? string.Empty : s;
+            return s;
         if (t == typeof(bool))
             return s == "1" || (s != "0" && bool.Parse(s));
         if (t.IsEnum)
@@ -194,10 +191,18 @@ public static class Commands
             Vector3 v = new Vector3(f[0], f.Length > 1 ? f[1] : 0, f.Length > 2 ? f[2] : 0);
             return t == typeof(Vector2) ? (object)(Vector2)v : v;
         }
+        if (t.IsArray)
+        {
+            string[] items = s.Split(',', StringSplitOptions.RemoveEmptyEntries);
+            Array array = Array.CreateInstance(t.GetElementType(), items.Length);
+            for (int i = 0; i < items.Length; i++)
+                array.SetValue(Convert(items[i], t.GetElementType()), i);
+            return array;
+        }
         if (t == typeof(GameObject))
             return Find(s);
         if (typeof(Component).IsAssignableFrom(t))
-            return Comps(Find(s)).FirstOrDefault(t.IsInstanceOfType);
+            return Found(s).SelectMany(Comps).FirstOrDefault(t.IsInstanceOfType);
         return System.Convert.ChangeType(s, t, Inv);
     }
 
@@ -232,7 +237,7 @@ public static class Commands
             case InputField x:
                 return "InputField " + Quote(x.text) + " caret " + x.caretPosition + off;
             case Animation x:
-                return "Animation " + (x.isPlaying ? "playing " + Name(x.clip) : "stopped") + off;
+                return "Animation " + (x.isPlaying ? "playing " + Name(x.playing) : "stopped") + off;
             case AudioSource x:
                 return "AudioSource " + Name(x.clip) + (x.isPlaying ? " playing" : "") + (x.mute ? " muted" : "") + " vol " + Fmt(x.volume) + off;
             case SpriteRenderer x:

@@ -30,7 +30,6 @@ public static partial class Scenes
 
         // The tiles show when the intro clip (played on load) reaches its TriggerShowBoard event.
         GameObject tiles = Build.Obj("Tiles", b, false);
-        Build.Anim(tiles, "BoardShow", "BoardHide");
         visualizer.tilesContainer = tiles.transform;
         GameObject intro = Build.Obj("ShowBoardTrigger", b);
         Build.Anim(intro, Build.Clip("BoardIntro", 1f, "TriggerShowBoard")).Play();
@@ -115,7 +114,7 @@ public static partial class Scenes
         visualizer.manaEnergyCenter = Build.Obj("EnergyCenter", manaBar.transform).transform;
         logic.manaBar = mana;
 
-        logic.hintController = Hints();
+        logic.hintController = Hints(null);
         CompleteWindow();
 
         GameObject scores = Build.Obj("Scores");
@@ -148,63 +147,6 @@ public static partial class Scenes
         Build.Add<ParticleSystem>(fireflies);
         Build.Add<EffectDisabler>(fireflies).usable = true;
 
-        // The hint shower, its elixir and spider places, the titled and tooltip popup prefabs
-        // (OK buttons unwired: a prefab's listener would reach the prefab, not the copy), and the
-        // hints in the same order, so with the same ids, as the upgrade screen's.
-        static HintController Hints()
-        {
-            GameObject shower = Build.Obj("HintShower");
-            Transform elixirPlace = Build.Obj("ElixirPlace", shower.transform).transform;
-            Transform spiderPlace = Build.Obj("SpiderPlace", shower.transform).transform;
-            HintController hints = Build.Add<HintController>(shower);
-
-            GameObject titled = Build.Obj("TitledHint");
-            Build.Anim(titled, "TutorialTitledEnter", "TutorialTitledExit");
-            Build.Audio(titled);
-            Transform titledBox = Build.Obj("Container", titled.transform).transform;
-            Build.Add<ChatTypewriter>(Build.UIText(titledBox, "ContentText").gameObject);
-            Build.UIImage(titledBox, "TitleImage");
-            Build.UIText(Build.UIButton(titledBox, "OKButton").transform, "Text");
-            Build.Add<TitledHintControl>(titled);
-
-            GameObject tooltip = Build.Obj("TooltipHint");
-            Build.Anim(tooltip, "TutorialSimpleEnter", "TutorialSimpleExit");
-            Transform tooltipBox = Build.Obj("Container", tooltip.transform).transform;
-            Build.Add<ChatTypewriter>(Build.UIText(tooltipBox, "ContentText").gameObject);
-            Transform cursors = Build.Obj("Cursors", tooltipBox).transform;
-            for (int i = 0; i < 4; i++)
-            {
-                Build.UIImage(cursors, "Cursor" + i, false);
-            }
-            Build.UIButton(tooltipBox, "OKButton");
-            Build.Add<SimpleHintControl>(tooltip);
-            hints.tutorialPrefab = new Transform[]
-            {
-                Host.Prefab(titled).transform, Host.Prefab(tooltip).transform
-            };
-
-            TextAsset text = Build.Text("Texts/Hints");
-            hints.hintDatas = new HintData[]
-            {
-                new HintData
-                {
-                    tutorialType = TutorialType.Tutorial, text = text, textIndex = 0,
-                    hintType = HintType.FirstUpgrade, arguments = string.Empty,
-                    image = Build.Sprite("FirstUpgradeTitle"), audio = Build.Sound("FirstUpgradeVoice", 3f)
-                },
-                new HintData
-                {
-                    tutorialType = TutorialType.ToolTipUpperLeft, text = text, textIndex = 2,
-                    hintType = HintType.Spider, arguments = string.Empty, placement = spiderPlace
-                },
-                new HintData
-                {
-                    tutorialType = TutorialType.ToolTipBottomRight, text = text, textIndex = 3,
-                    hintType = HintType.Elixir, arguments = string.Empty, placement = elixirPlace
-                },
-            };
-            return hints;
-        }
 
         // The stage-complete window: stars and their stamps, time, score, bonus and its element
         // icon, the appear and trophy stamp clips (the stamp clip's PlayStampSound event), the two

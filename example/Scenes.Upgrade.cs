@@ -234,52 +234,6 @@ public static partial class Scenes
             mapControl.currentChapter = Host.Prefab(Build.UIImage(null, "CurrentChapter").gameObject).transform;
         }
 
-        // HintShower with its two places, the titled popup and tooltip prefabs, and the hint table
-        // in the order of Texts/Hints: the FirstUpgrade popup (lines 0, 1), then the Spider and
-        // Elixir tooltips (lines 2, 3), which only the gameplay screen searches.
-        static void Hints(Transform ui)
-        {
-            GameObject shower = Build.Obj("HintShower", ui);
-            Transform elixirPlace = Build.Obj("ElixirPlace", shower.transform).transform;
-            Transform spiderPlace = Build.Obj("SpiderPlace", shower.transform).transform;
-
-            // The OK buttons are left unwired: a listener set on a prefab would call the prefab's
-            // own component from every copy (see the report); OKPressed is called on the copy.
-            GameObject titled = Build.Obj("TitledHint");
-            Build.Anim(titled, "TutorialTitledEnter", "TutorialTitledExit");
-            Build.Audio(titled);
-            Transform titledBox = Build.Obj("Container", titled.transform).transform;
-            Build.Add<ChatTypewriter>(Build.UIText(titledBox, "ContentText").gameObject);
-            Build.UIImage(titledBox, "TitleImage");
-            Build.UIText(Build.UIButton(titledBox, "OKButton").transform, "Text");
-            Build.Add<TitledHintControl>(titled);
-
-            GameObject tip = Build.Obj("TooltipHint");
-            Build.Anim(tip, "TutorialSimpleEnter", "TutorialSimpleExit");
-            Transform tipBox = Build.Obj("Container", tip.transform).transform;
-            Build.Add<ChatTypewriter>(Build.UIText(tipBox, "ContentText").gameObject);
-            Transform cursors = Build.Obj("Cursors", tipBox).transform;
-            for (int i = 0; i < 4; i++)
-            {
-                Build.UIImage(cursors, "Cursor" + i, false);
-            }
-            Build.UIButton(tipBox, "OKButton");
-            Build.Add<SimpleHintControl>(tip);
-
-            TextAsset texts = Build.Text("Texts/Hints");
-            HintController hints = Build.Add<HintController>(shower);
-            hints.tutorialPrefab = new Transform[] { Host.Prefab(titled).transform, Host.Prefab(tip).transform };
-            hints.hintDatas = new HintData[]
-            {
-                new HintData { tutorialType = TutorialType.Tutorial, text = texts, textIndex = 0, hintType = HintType.FirstUpgrade,
-                    arguments = string.Empty, image = Build.Sprite("HintTitle"), audio = Build.Sound("HintVoice0", 4f) },
-                new HintData { tutorialType = TutorialType.ToolTipUpperLeft, text = texts, textIndex = 2, hintType = HintType.Spider,
-                    arguments = string.Empty, placement = spiderPlace },
-                new HintData { tutorialType = TutorialType.ToolTipBottomRight, text = texts, textIndex = 3, hintType = HintType.Elixir,
-                    arguments = string.Empty, placement = elixirPlace },
-            };
-        }
-
         // The cutscene canvas, hidden behind the rest: fade clips, voice, image container, two
         // typed lines, and one image prefab, voice and Texts/Cutscenes line for flat ids 3 and 7.
         static void Cutscene()

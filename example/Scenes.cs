@@ -17,6 +17,9 @@ public static partial class Scenes
         Host.scenes["Ending"] = Ending;
         Host.Build(() =>
         {
+            // The profile error window is kept too and made first, so its Start runs before
+            // GameManager's, which shows it when the last player's save is missing or broken.
+            Object.DontDestroyOnLoad(Confirm(null, "ConfirmProfileError"));
             GameObject root = Build.Obj("SceneChanger");
             root.tag = "SceneChanger";
             Object.DontDestroyOnLoad(root);
@@ -31,7 +34,7 @@ public static partial class Scenes
             Build.Add<SceneChanger>(root);
             Build.Add<CheatControl>(root).path = (dataDir ?? Directory.GetCurrentDirectory()) + "/";
             GameObject music = Build.Obj("Music", root.transform);
-            Build.Audio(music).loop = true;
+            Build.Audio(music);
             Build.Add<BGMControl>(music);
         });
     }
@@ -43,7 +46,6 @@ public static partial class Scenes
         Build.Add<CustomScaler>(menu.gameObject);
         Confirm(menu, "ConfirmRelaxed");
         Confirm(menu, "ConfirmReplay");
-        Confirm(null, "ConfirmProfileError");
 
         // The sliders come first so their Start runs before OptionsControl's.
         GameObject options = Build.Obj("Options", menu);
@@ -79,7 +81,7 @@ public static partial class Scenes
     }
 
     // A confirm popup: Hider, Window with the appear/disappear clips, its Title and Text.
-    static void Confirm(Transform parent, string name)
+    static GameObject Confirm(Transform parent, string name)
     {
         GameObject go = Build.Obj(name, parent);
         Build.UIImage(go.transform, "Hider", false);
@@ -88,6 +90,7 @@ public static partial class Scenes
         Build.UIText(window.transform, "Title");
         Build.UIText(window.transform, "Text");
         Build.Add<ConfirmControl>(go).confirmText = Build.Text("Texts/" + name);
+        return go;
     }
 
     static void Opening()
@@ -107,7 +110,56 @@ public static partial class Scenes
         Build.Anim(story, Build.Clip(type + "Movie", 8f));
         Build.Add<StoryControl>(story).storyType = type;
         GameObject line = Build.UIImage(story.transform, "FilmLine").gameObject;
-        Build.Anim(line, Build.Clip("FilmLine", 0.25f, "NextAnim"));
+        AnimationClip filmClip = Build.Clip("FilmLine", 0.25f, "NextAnim");
+        filmClip.wrapMode = WrapMode.Loop;
+        Build.Anim(line, filmClip);
         Build.Add<MovieLineController>(line).lineSprites = Build.Sprites("FilmLine", 3);
+    }
+
+    // HintShower with its two places, the titled popup and tooltip prefabs, and the hint table
+    // in the order of Texts/Hints: the FirstUpgrade popup (lines 0, 1), then the Spider and
+    // Elixir tooltips (lines 2, 3); the upgrade and gameplay screens share it, so hint ids match.
+    static HintController Hints(Transform parent)
+    {
+        GameObject shower = Build.Obj("HintShower", parent);
+        Transform elixirPlace = Build.Obj("ElixirPlace", shower.transform).transform;
+        Transform spiderPlace = Build.Obj("SpiderPlace", shower.transform).transform;
+
+        // The OK buttons are left unwired: a listener set on a prefab would call the prefab's
+        // own component from every copy; OKPressed is called on the copy.
+        GameObject titled = Build.Obj("TitledHint");
+        Build.Anim(titled, "TutorialTitledEnter", "TutorialTitledExit");
+        Build.Audio(titled);
+        Transform titledBox = Build.Obj("Container", titled.transform).transform;
+        Build.Add<ChatTypewriter>(Build.UIText(titledBox, "ContentText").gameObject);
+        Build.UIImage(titledBox, "TitleImage");
+        Build.UIText(Build.UIButton(titledBox, "OKButton").transform, "Text");
+        Build.Add<TitledHintControl>(titled);
+
+        GameObject tip = Build.Obj("TooltipHint");
+        Build.Anim(tip, "TutorialSimpleEnter", "TutorialSimpleExit");
+        Transform tipBox = Build.Obj("Container", tip.transform).transform;
+        Build.Add<ChatTypewriter>(Build.UIText(tipBox, "ContentText").gameObject);
+        Transform cursors = Build.Obj("Cursors", tipBox).transform;
+        for (int i = 0; i < 4; i++)
+        {
+            Build.UIImage(cursors, "Cursor" + i, false);
+        }
+        Build.UIButton(tipBox, "OKButton");
+        Build.Add<SimpleHintControl>(tip);
+
+        TextAsset texts = Build.Text("Texts/Hints");
+        HintController hints = Build.Add<HintController>(shower);
+        hints.tutorialPrefab = new Transform[] { Host.Prefab(titled).transform, Host.Prefab(tip).transform };
+        hints.hintDatas = new HintData[]
+        {
+            new HintData { tutorialType = TutorialType.Tutorial, text = texts, textIndex = 0, hintType = HintType.FirstUpgrade,
+                arguments = string.Empty, image = Build.Sprite("HintTitle"), audio = Build.Sound("HintVoice0", 4f) },
+            new HintData { tutorialType = TutorialType.ToolTipUpperLeft, text = texts, textIndex = 2, hintType = HintType.Spider,
+                arguments = string.Empty, placement = spiderPlace },
+            new HintData { tutorialType = TutorialType.ToolTipBottomRight, text = texts, textIndex = 3, hintType = HintType.Elixir,
+                arguments = string.Empty, placement = elixirPlace },
+        };
+        return hints;
     }
 }

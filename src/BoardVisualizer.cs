@@ -1,8 +1,7 @@
 /*
  * The look of the board. It holds the tile scale, shows and hides the tiles container, and tells
  * where the mana bar's energy centre is in the world. ShowBoard and HideBoard switch the container
- * on or off at once; with animate true they play the container's BoardShow or BoardHide clip, and
- * HideBoard waits for that clip before switching it off. Instance is set in Awake.
+ * on or off at once. Instance is set in Awake.
  */
 using UnityEngine;
 
@@ -21,31 +20,15 @@ public class BoardVisualizer : MonoBehaviour
         Instance = this;
     }
 
+    /// <summary>
+    /// Every caller passes false; the container is switched on at once.
+    /// </summary>
     public void ShowBoard(bool animate)
     {
-        CancelInvoke("DeactivateTiles");
         tilesContainer.gameObject.SetActive(true);
-        if (animate)
-        {
-            tilesContainer.GetComponent<Animation>().Play("BoardShow", PlayMode.StopAll);
-        }
     }
 
     public void HideBoard(bool animate)
-    {
-        if (animate)
-        {
-            Animation tilesAnim = tilesContainer.GetComponent<Animation>();
-            tilesAnim.Play("BoardHide", PlayMode.StopAll);
-            Invoke("DeactivateTiles", tilesAnim.GetClip("BoardHide").length);
-        }
-        else
-        {
-            DeactivateTiles();
-        }
-    }
-
-    private void DeactivateTiles()
     {
         tilesContainer.gameObject.SetActive(false);
     }

@@ -74,7 +74,7 @@ namespace UnityEngine
     {
         private Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         public AnimationClip clip;
-        [NonSerialized] private AnimationClip playing;
+        [NonSerialized] internal AnimationClip playing;
         [NonSerialized] private float playTime;
 
         public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
