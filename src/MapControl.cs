@@ -1,6 +1,6 @@
 /*
- * Marks chapter progress on the map from chapterIndex, which is 1-based and used as set in the
- * Inspector when Start runs. The current chapter's name is set to full scale, later names are
+ * Marks chapter progress on the map from chapterIndex, which is 1-based and read from the
+ * GameManager when Start runs. The current chapter's name is set to full scale, later names are
  * faded to half alpha, and every reached chapter gets a stamp copied into its slot under States.
  */
 using UnityEngine;
@@ -23,6 +23,7 @@ public class MapControl : MonoBehaviour
 	void Start ()
     {
         InitVars();
+        LoadChapter();
         InitChapter();
 	}
 
