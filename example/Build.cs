@@ -29,6 +29,12 @@ public static class Build
         return clip;
     }
 
+    public static AnimationClip Looping(AnimationClip clip)
+    {
+        clip.wrapMode = WrapMode.Loop;
+        return clip;
+    }
+
     public static Animation Anim(GameObject go, params AnimationClip[] clips)
     {
         Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();

@@ -33,7 +33,7 @@ public static partial class Scenes
             Layer(map.transform, i);
         }
         Transform water = Build.Obj("Water", map.transform).transform;
-        Build.Anim(Build.Obj("Ripple", water), Looping("WaterRipple", 2f));
+        Build.Anim(Build.Obj("Ripple", water), Build.Looping(Build.Clip("WaterRipple", 2f)));
         Build.Add<WaterEffectRandomer>(water.gameObject);
         Transform boat = Point(map.transform, "Boat", -4f, -3f);
         SmallAnimTurnControl boatWalk = Build.Add<SmallAnimTurnControl>(boat.gameObject);
@@ -126,13 +126,6 @@ public static partial class Scenes
             return edge;
         }
 
-        static AnimationClip Looping(string name, float length)
-        {
-            AnimationClip clip = Build.Clip(name, length);
-            clip.wrapMode = WrapMode.Loop;
-            return clip;
-        }
-
         // An empty object at (x, y) under parent.
         static Transform Point(Transform parent, string name, float x, float y)
         {
@@ -194,7 +187,7 @@ public static partial class Scenes
             {
                 Build.UIText(Build.Obj("Element" + i, elements).transform, "Count");
                 Build.Anim(Build.UIText(Build.Obj("Element" + i, costs).transform, "Count").gameObject,
-                    Looping("NotEnoughElementRedBlink", 1f));
+                    Build.Looping(Build.Clip("NotEnoughElementRedBlink", 1f)));
             }
             Transform chip = Build.Obj("NewElement", d, false).transform;
             Build.UIImage(chip, "Image");

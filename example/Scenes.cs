@@ -110,9 +110,7 @@ public static partial class Scenes
         Build.Anim(story, Build.Clip(type + "Movie", 8f));
         Build.Add<StoryControl>(story).storyType = type;
         GameObject line = Build.UIImage(story.transform, "FilmLine").gameObject;
-        AnimationClip filmClip = Build.Clip("FilmLine", 0.25f, "NextAnim");
-        filmClip.wrapMode = WrapMode.Loop;
-        Build.Anim(line, filmClip);
+        Build.Anim(line, Build.Looping(Build.Clip("FilmLine", 0.25f, "NextAnim")));
         Build.Add<MovieLineController>(line).lineSprites = Build.Sprites("FilmLine", 3);
     }
 
