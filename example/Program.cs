@@ -199,6 +199,8 @@ public static class Commands
                 array.SetValue(Convert(items[i], t.GetElementType()), i);
             return array;
         }
+        if (t == typeof(Sprite))
+            return Build.Sprite(s);
         if (t == typeof(GameObject))
             return Find(s);
         if (typeof(Component).IsAssignableFrom(t))

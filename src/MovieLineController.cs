@@ -2,7 +2,7 @@
  * Plays a film-line overlay that changes its look at random. Each NextAnim call counts one pass,
  * and after 1 to maxStill passes RandomizeEffect picks a new sprite and x offset. After enough
  * effects it stops the animation, hides the image and schedules RandomizeWait, which draws new
- * limits and plays again.
+ * limits, shows the image again and plays.
  */
 using System;
 using UnityEngine;
@@ -74,6 +74,7 @@ public class MovieLineController : MonoBehaviour
         currentWait = UnityEngine.Random.Range(0, maxWait);
         waitTime = UnityEngine.Random.Range(0.0f, maxWaitTime);
 
+        selfImage.enabled = true;
         selfAnim.Play();
     }
 

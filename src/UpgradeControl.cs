@@ -553,7 +553,7 @@ public class UpgradeControl : MonoBehaviour {
 
 	/// <summary>
 	/// Runs after a chat and releases the hider; after the ending chat it loads the ending scene,
-	/// and otherwise it brings the list back.
+	/// and otherwise it brings the list back, unblocks it and restores the map scroller.
 	/// </summary>
 	public void TriggerFinishChat(){
 		this.hintController.ShowNextHint ();
@@ -563,6 +563,10 @@ public class UpgradeControl : MonoBehaviour {
 			} else {
 				upgradeListAnim.Play ("UpgradeListEnter");
 				playBtnAnim.Play ("PlayButtonEnter");
+				hiderUpgrade.SetActive (false);
+				if (MapScroller.Instance) {
+					MapScroller.Instance.RestoreScroller ();
+				}
 
 				if (upgrading == true) {
 					upgrading = false;

@@ -85,7 +85,7 @@ public class SceneryTests : World
             bool was = clip.isPlaying;
             Wait(1 / 60f);
             offsets.Add(line.anchoredPosition.x);
-            restarts += !was && clip.isPlaying ? 1 : 0;
+            restarts += !was && clip.isPlaying && line.GetComponent<Image>().enabled ? 1 : 0;
         }
         Assert.InRange(offsets.Count, 4, 100);
         Assert.InRange(restarts, 2, 100);

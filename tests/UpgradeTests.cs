@@ -137,7 +137,11 @@ public class UpgradeTests : World
         Assert.Equal("The bridge is whole again, and you have found the power of Earth.", Txt(Chat.Find("ChatText")));
         Assert.False(On(Chat) || On(UI("HiderButton")));
         Assert.True(Playing(UI("UpgradeList"), "UpgradeListEnter") && Playing(UI("PlayContainer/PlayButton"), "PlayButtonEnter"));
-        Assert.False(On(UI("UpgradeComplete")));
+        Assert.False(On(UI("UpgradeComplete")) || On(UI("UpgradeList/UpgradeHider")));
+        float x = Cam.position.x;
+        Host.hovered = Cam.Find("Scrollers/Right").gameObject;
+        Wait(0.5f);
+        Assert.True(Cam.position.x > x);
 
         Game.LoadPlayerData("BOB");
         Assert.True(Game.upgrade[1] && Game.elements[1] == 0 && Game.unlockedChip.Contains(2) && Game.lastUpgrade == "1-2");
