@@ -22,12 +22,16 @@ public static partial class Scenes
         Build.Add<Rotator>(circle.gameObject).speed = 30f;
 
         // The map: edges, the SFX source, one layer a flat upgrade id (chapter 1: 0-3 on the left
-        // half, chapter 2: 4-7 on the right), water and a boat. The control comes after the
-        // layers, so their Start has run when its Start restores the saved look.
+        // half, chapter 2: 4-7 on the right), water and a boat. The control comes before the
+        // layers, so its Start restores the saved look before theirs run.
         GameObject map = Build.Obj("Map");
         Transform mapLeft = Point(map.transform, "MapLeftEdge", -15f, 0);
         Transform mapRight = Point(map.transform, "MapRightEdge", 15f, 0);
         Build.Audio(Build.Obj("SFX", map.transform));
+        UpgradeLayerControl layers = Build.Add<UpgradeLayerControl>(map);
+        layers.upgradeCount = 4;
+        layers.shineAudio = Build.Sound("UpgradeShine", 2f);
+        layers.circleEffect = circle;
         for (int i = 0; i < 8; i++)
         {
             Layer(map.transform, i);
@@ -39,10 +43,6 @@ public static partial class Scenes
         SmallAnimTurnControl boatWalk = Build.Add<SmallAnimTurnControl>(boat.gameObject);
         boatWalk.walkObject = boat;
         boatWalk.walkTargets = new Transform[] { Point(map.transform, "BoatStop1", 2f, -3f), Point(map.transform, "BoatStop2", 6f, -2f) };
-        UpgradeLayerControl layers = Build.Add<UpgradeLayerControl>(map);
-        layers.upgradeCount = 4;
-        layers.shineAudio = Build.Sound("UpgradeShine", 2f);
-        layers.circleEffect = circle;
 
         MapScroller scroller = Build.Add<MapScroller>(cam);
         scroller.mapLeftEdge = mapLeft;

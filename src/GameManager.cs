@@ -292,10 +292,19 @@ public class GameManager : MonoBehaviour
         PlayerData pd;
 
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
         if (File.Exists(playerName))
         {
             f = File.OpenRead(playerName);
-            pd = (PlayerData)bf.Deserialize(f);
+            try
+            {
+                pd = (PlayerData)bf.Deserialize(f);
+            }
+            catch (System.Exception)
+            {
+                pd = new PlayerData();
+                ShowFileErrorWindow();
+            }
             f.Close();
 
         }
@@ -323,6 +332,8 @@ public class GameManager : MonoBehaviour
     {
         if (pname == string.Empty)
             pname = "PLAYER";
+        if (playerList.Contains(pname))
+            return pname;
 
         string playerName = Path.Combine(dataPath, pname +".sav");
 
@@ -433,14 +444,15 @@ public class GameManager : MonoBehaviour
         HighscoreData hd = new HighscoreData();
         FileStream f;
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
 
         if (!File.Exists(highscoreFile))
         {
             InitHighscore();
         }
 
-        f = File.OpenRead(highscoreFile);
-        hd = (HighscoreData)bf.Deserialize(f);
+        using (f = File.OpenRead(highscoreFile))
+            hd = (HighscoreData)bf.Deserialize(f);
         for (int i = 0; i < hd.playerName.Count; i++)
         {
             string line = string.Empty;
@@ -459,14 +471,15 @@ public class GameManager : MonoBehaviour
         HighscoreData hd = new HighscoreData();
         FileStream f;
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
 
         if (!File.Exists(highscoreFile))
         {
             InitHighscore();
         }
 
-        f = File.OpenRead(highscoreFile);
-        hd = (HighscoreData)bf.Deserialize(f);
+        using (f = File.OpenRead(highscoreFile))
+            hd = (HighscoreData)bf.Deserialize(f);
 
         if (hd.playerName.Contains(pName))
         {
@@ -558,6 +571,7 @@ public class GameManager : MonoBehaviour
         GameData gd = new GameData();
 
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
 
         if (File.Exists(playerData))
         {

@@ -99,9 +99,10 @@ public class ManaBarControl : MonoBehaviour
         nextEnergy = Mathf.Round(nextEnergy);
         nextEnergy /= 1000.0f;
 
-        if (nextEnergy == targetEnergy)
+        // Stops on the target, or where the next step would pass it.
+        if (speed >= 0 ? nextEnergy >= targetEnergy : nextEnergy <= targetEnergy)
         {
-            energy = nextEnergy;
+            energy = targetEnergy;
             UpdateEnergy();
             this.enabled = false;
         }

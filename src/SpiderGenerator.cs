@@ -45,6 +45,12 @@ public class SpiderGenerator : MonoBehaviour
     private List<Vector3> startPosList;
     private List<Vector2> startBoardPosList;
 
+    /// <summary>
+    /// The summoning still releasing spiders; a new TriggerSpiders stops it and calls the
+    /// spiders it had not yet released again.
+    /// </summary>
+    private Coroutine summoning;
+
     // Use this for initialization
     void Start()
     {
@@ -154,13 +160,16 @@ public class SpiderGenerator : MonoBehaviour
             }
 
             // For each StartPos
-            StartCoroutine(this.SummoningSpider(calledSpiderCount, freeSpider, calledPos));
+            if (this.summoning != null)
+                StopCoroutine(this.summoning);
+            this.summoning = StartCoroutine(this.SummoningSpider(calledSpiderCount, freeSpider, calledPos));
         }
     }
     private IEnumerator SummoningSpider(int calledSpiderCount, List<Transform> freeSpider, List<int> calledPos)
     {
         //loop & summon -- 
-        for (int i = 0; i < calledSpiderCount; i++)
+        // Stops releasing once the web limit is reached.
+        for (int i = 0; i < calledSpiderCount && this.webCount < this.maxWeb; i++)
         {
             Transform thisSpider = freeSpider[i];
             SpiderController thisSpiderC = thisSpider.GetComponent<SpiderController>();

@@ -32,7 +32,9 @@ public class UpgradeLayer : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		this.InitVars ();
+		if (this.peopleList == null) {
+			this.InitVars ();
+		}
 	}
 
 	void InitVars(){
@@ -77,9 +79,9 @@ public class UpgradeLayer : MonoBehaviour {
 	}
 
 	public void Upgrade(){
-		// Fetches the renderer when Upgrade runs before Start has set it.
-		if (!this.selfImage) {
-			this.selfImage = this.GetComponent<SpriteRenderer> ();
+		// Sets the layer up when Upgrade runs before Start, so Start leaves the bought look.
+		if (this.peopleList == null) {
+			this.InitVars ();
 		}
 		if (upgradeType == UpgradeType.Showing) {
 			selfImage.enabled = true;
@@ -123,8 +125,10 @@ public class UpgradeLayer : MonoBehaviour {
 			Transform blinkObj = peopleList[i].transform.Find ("Blinker");
 			if (blinkObj) {
 				Animation blinker = blinkObj.GetComponent<Animation> ();
-				blinker.clip = blinker.GetClip ("Blinker");
-				blinker.Play ();
+				if (blinker) {
+					blinker.clip = blinker.GetClip ("Blinker");
+					blinker.Play ();
+				}
 			}
 		}
 

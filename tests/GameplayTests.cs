@@ -126,6 +126,24 @@ public class GameplayTests : World
     }
 
     [Fact]
+    public void AnotherTriggerDropsTheWaitingSpiderOnceAndNoMore()
+    {
+        Play();
+        Wait(0.1f);
+        Transform second = Spiders[1].transform;
+        Generator.TriggerSpiders();
+        bool dropped = false;
+        for (int i = 0; i < 420; i++)
+        {
+            Wait(1 / 60f);
+            dropped |= second.position.y < 3f;
+            Assert.False(dropped && second.position.y > 3f);
+        }
+        Assert.True(dropped);
+        Assert.Equal(2, Spiders.Length);
+    }
+
+    [Fact]
     public void MissileFliesToItsCellThenKillsTheSpiderAndClearsTheWeb()
     {
         Play();
@@ -347,6 +365,11 @@ public class GameplayTests : World
         Assert.Equal(-450f + 0.18f * 110f, ManaY, 3);
         Wait(1f);
         Assert.Equal(-450f + 0.15f * 110f, ManaY, 3);
+        Assert.False(mana.enabled);
+        // A target that the steps do not meet exactly is still where it stops.
+        mana.SetEnergy(0.211f);
+        Wait(1f);
+        Assert.Equal(-450f + 0.211f * 110f, ManaY, 3);
         Assert.False(mana.enabled);
     }
 

@@ -64,6 +64,12 @@ public class MenuTests : World
         Assert.True(File.Exists(Path.Combine(dir, "PLAYER.sav")));
         Assert.Equal("BOB", Game.lastPlayer);
         Assert.Equal(7, Game.sfxVolume);
+        // The same name again loads that profile as it stands; it is neither reset nor listed twice.
+        Game.chapterIndex = 2;
+        Game.SaveCurrentPlayerData();
+        Game.LoadPlayerData(Game.AddPlayer("BOB"));
+        Assert.Equal(2, Game.chapterIndex);
+        Assert.Equal(new[] { "PLAYER", "BOB" }, Game.playerList);
         Game.DeletePlayer("PLAYER");
         Assert.False(File.Exists(Path.Combine(dir, "PLAYER.sav")));
         Restart();
@@ -93,6 +99,14 @@ public class MenuTests : World
         Assert.True(Shown("ConfirmProfileError"));
         Assert.Equal(1, Game.chapterIndex);
         Assert.False(Game.hasEligibleUpgrade());
+
+        // A broken player list: the window shows, no player is loaded, and start-up still completes.
+        File.WriteAllText(Path.Combine(dir, "player.dat"), "not a list");
+        File.Delete(Path.Combine(dir, "highscore.dat"));
+        Restart();
+        Assert.True(Shown("ConfirmProfileError"));
+        Assert.Empty(Game.playerList);
+        Assert.True(File.Exists(Path.Combine(dir, "highscore.dat")));
     }
 
     [Fact]

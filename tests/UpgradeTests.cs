@@ -119,6 +119,10 @@ public class UpgradeTests : World
         Assert.Contains("Not Enough Element", Printed);
         Assert.True(!Game.upgrade[1] && Game.elements[1] == 9f);
 
+        // A prop whose Blinker runs an Animator instead of an Animation.
+        Transform layer = GameObject.Find("Map/Layer1").transform;
+        layer.Find("Prop/Blinker").name = "Animated";
+        new GameObject("Blinker").AddComponent<Animator>().transform.SetParent(layer.Find("Prop"));
         Game.elements[1] = 10;
         Control.BuyUpgrade(1);
         Assert.Equal(new float[] { 5, 0, 0, 0, 0 }, Game.elements);
@@ -129,8 +133,8 @@ public class UpgradeTests : World
         Assert.True(On(UI("HiderButton")));
         Wait(1.6f);
         Assert.InRange(Bar, 80f, 82f);
-        Transform layer = GameObject.Find("Map/Layer1").transform;
         Assert.True(!layer.GetComponent<SpriteRenderer>().enabled && On(layer.Find("Prop")) && Playing(layer.Find("PropNeg/Blinker"), "BlinkerNeg"));
+        Assert.True(On(layer.Find("UpgradeParticle")));
         Wait(6f);
         Assert.True(On(Chat));
         Wait(3.2f);

@@ -358,6 +358,8 @@ namespace UnityEngine
             return co;
         }
 
+        public void StopCoroutine(Coroutine routine) { Host.coroutines.Remove(routine); }
+
         public static void print(object message) { Console.WriteLine(message); }
     }
 
