@@ -106,17 +106,17 @@ public class CutsceneControl : MonoBehaviour {
 		voiceAudio.clip = currentVoice;
 		voiceAudio.PlayDelayed(0.6f);
 		StoryTypeWriter writer = textContainer.GetComponent<StoryTypeWriter>();
-		int chweLetter = maxLetterNumber;
+		int letterLimit = maxLetterNumber;
 		int maxLineNumber = writer.transform.childCount;
 		print(maxLineNumber);
 		string completeStr = cutSceneText[currentCutscene];
-		string[] textSplitter = Splitter(completeStr, chweLetter);
+		string[] textSplitter = Splitter(completeStr, letterLimit);
 		// The limit grows by 5 letters until the text fits the writer's child count. For example,
 		// text that splits into 3 lines at 90 letters against 2 line objects is retried at 95, 100
 		// and so on until it gives 2 lines.
 		while(textSplitter.Length > maxLineNumber){
-			chweLetter += 5;
-			textSplitter = Splitter(completeStr, chweLetter);
+			letterLimit += 5;
+			textSplitter = Splitter(completeStr, letterLimit);
 		}
 		// Typing takes half the voice clip's length, so the text is finished well before the voice
 		// ends.

@@ -243,7 +243,7 @@ public class UpgradeControl : MonoBehaviour {
 		int offset = upgradeCount * (chapterIndex - 1);
 		// Lock flags for up to four rows: true shows the row's lock icon and disables its buy
 		// button.
-		bool[] upgraded = new bool[4];
+		bool[] locked = new bool[4];
 		// OrderedLocked: the first argument names a row that stays locked until every row before
 		// it is bought, and each later argument names a row locked until the previously named row
 		// is bought. With "2,3", row 2 waits for rows 0 and 1, and row 3 waits for row 2.
@@ -254,7 +254,7 @@ public class UpgradeControl : MonoBehaviour {
 			int prev = prevId;
 			for (int i = 0; i < prevId; i++) {
 				if (upgrades [i] == false) {
-					upgraded [prevId] = true;
+					locked [prevId] = true;
 					break;
 				}
 			}
@@ -262,7 +262,7 @@ public class UpgradeControl : MonoBehaviour {
 				for (int i = 1; i < args.Length; i++) {
 					int loop = int.Parse (args [i]);
 					if (upgrades [prev] == false) {
-						upgraded [loop] = true;
+						locked [loop] = true;
 					}
 					prev = loop;
 				}
@@ -282,8 +282,8 @@ public class UpgradeControl : MonoBehaviour {
 
 			for (int i = 0; i < args.Length; i++) {
 				int targetInt = int.Parse(args[i]);
-				upgraded[i] = true;
-				if(targetInt <= filled )upgraded[i] = false;
+				locked[i] = true;
+				if(targetInt <= filled )locked[i] = false;
 			}
 		}
 
@@ -303,7 +303,7 @@ public class UpgradeControl : MonoBehaviour {
 			text.text = upNames[offset + i];
 			img.sprite = upgradeImages[offset + i];
 			imgClear.sprite = upgradeImagesGrey[offset + i];
-			lockState.SetActive(upgraded [i]);
+			lockState.SetActive(locked [i]);
 
 			// Bought rows get 25% text alpha, the grey overlay and the upgraded badge in place of
 			// the buy button.
@@ -321,7 +321,7 @@ public class UpgradeControl : MonoBehaviour {
 				// only here through the disabled button, because BuyUpgrade checks cost alone.
 				bool useMe = this.isEligibleUpgrade(i);
 
-				if(upgraded[i]){
+				if(locked[i]){
 					useMe = false;
 				}
 
