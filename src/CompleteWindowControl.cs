@@ -60,7 +60,7 @@ public class CompleteWindowControl : MonoBehaviour {
 		// Worked example: time = 125 gives 2 minutes and 5 seconds, and the seconds are padded to
 		// "2:05".
 		int finalTime = (int) (time / 60f);
-		int finalSec = time - (int) (finalTime * 60);
+		int finalSec = time - finalTime * 60;
 		string secString = finalSec.ToString();
 		if(finalSec < 10){
 			secString = "0" + secString;

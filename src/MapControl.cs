@@ -70,7 +70,7 @@ public class MapControl : MonoBehaviour
             else
             { chap = clearStamp; }
 
-            Transform stampComponent = Instantiate(chap) as Transform;
+            Transform stampComponent = Instantiate(chap);
             RectTransform stampRect = stampComponent.GetComponent<RectTransform>();
             stampComponent.SetParent(stateContainer.GetChild(i));
             // SetParent keeps the world transform by default, so scale and position are reset
